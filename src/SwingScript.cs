@@ -495,7 +495,7 @@ public class SwingScript : MonoBehaviour
 	}
 
 	public void ShowGameCenter() {
-	
+		Social.ShowLeaderboardUI();
 	}
 
 	IEnumerator ShareScoreAsync() {
@@ -518,7 +518,7 @@ public class SwingScript : MonoBehaviour
 	}
 
 	public void ShareScore() {
-	
+		StartCoroutine(ShareScoreAsync());
 	}
 
 	IEnumerator RestartLevel() {

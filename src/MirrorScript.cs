@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MirrorScript : MonoBehaviour {
+	public int ringNo;
+	public bool smashed;
+}
