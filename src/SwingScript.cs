@@ -93,6 +93,15 @@ public class SwingScript : MonoBehaviour
 			ProcessTouchInput();
 		}
 	}
+	/// <summary>
+	/// Space is latched like a tap, as key-down state lasts one frame and FixedUpdate may run
+	/// no step or several in it; like taps it is ignored while paused.
+	/// </summary>
+	void Update () {
+		if(Input.GetKeyDown(KeyCode.Space) && Time.timeScale != 0) {
+			touchInput = true;
+		}
+	}
 	bool IgnoreTouch(Vector2 position) {
 		if(UICamera.Raycast(position)) {
 			return true;
@@ -258,7 +267,7 @@ public class SwingScript : MonoBehaviour
 				ringTarget =Random.Range(0,3);
 				attempts--;
 			}
-			if(attempts >0) {
+			if(rowState[ringTarget] == null) {
 				rings[ringTarget].GetComponent<Animator>().Play("NewRing");
 				// Bonus-ring chance in percent is score/3 capped at 20, e.g. score 30 gives 10%.
 				if(Random.Range(0,100) < ((BatScript.score/3 < 20) ? BatScript.score/3 : 20)) {
@@ -291,7 +300,7 @@ public class SwingScript : MonoBehaviour
 							ringTarget =Random.Range(0,3);
 							attempts--;
 						}
-						if(attempts >0) {
+						if(rowState[ringTarget] == null) {
 
 							// Roll 56-99 gives a bonus ball (44%), 11-55 a UFO (45%), 0-10 a bomb
 							// (11%).
@@ -321,7 +330,7 @@ public class SwingScript : MonoBehaviour
 						ringTarget =Random.Range(0,3);
 						attempts--;
 					}
-					if(attempts >0) {
+					if(obstacles[ringTarget] == null) {
 						Transform insMirror = Instantiate(mirrorPrefab, mirrorPositions[ringTarget], mirrorRotations[ringTarget]) as Transform;
 						insMirror.GetComponent<MirrorScript>().ringNo = ringTarget;
 						obstacles[ringTarget] = insMirror;
@@ -363,7 +372,7 @@ public class SwingScript : MonoBehaviour
 			ballsLabel = ballsCount;
 		}
 		if(!swinging) {
-			if(Input.GetKeyDown(KeyCode.Space) || touchInput) {
+			if(touchInput) {
 				swinging = true;
 				playerScored = false;
 				swingTimer = 0;

@@ -20,12 +20,21 @@ public class UFOScript : MonoBehaviour {
 	public AudioClip die;
 	public AudioClip move;
 	public AudioClip appear;
+	private Color originalColor;
+
+	void Start () {
+		originalColor = model.renderer.materials[0].color;
+	}
 
 	void OnCollisionEnter(Collision col) {
 		// Assumes every colliding object carries BallScript and a rigidbody.
 		col.collider.GetComponent<BallScript>().scored = true;
 		col.collider.rigidbody.velocity = Vector3.zero;
 		col.collider.rigidbody.AddForce(new Vector3(-200,0,0));
+		// An obstacle with no hits left is dying or expiring: it still deflects, but scores no more.
+		if(hits <= 0) {
+			return;
+		}
 		hits--;
 		if(hits == 0) {
 			audio.PlayOneShot(die);
@@ -69,11 +78,10 @@ public class UFOScript : MonoBehaviour {
 	IEnumerator changeMaterial() {
 		float time =0;
 		Material mat = model.renderer.materials[0];
-		Color originalColor = mat.color;
 		Color col = mat.color;
 		while(time < 1.0f) {
 			time += Time.deltaTime;
-			// Ramps blue and green up over one second before restoring the original color.
+			// Ramps blue and green up over one second before restoring the color captured in Start.
 			col.b = time;
 			col.g = time;
 			mat.color = col;
