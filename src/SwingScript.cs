@@ -128,8 +128,8 @@ public class SwingScript : MonoBehaviour
 
 
 	void FixedUpdate () {
-		int itemProt = 0;
-		bool letupThrust=false;
+		int liveRings = 0;
+		bool ringShrinking=false;
 		if(!mirrors) {
 			if(addTestMirrors) {
 				for(int i=0; i<3; i++) {
@@ -162,7 +162,7 @@ public class SwingScript : MonoBehaviour
 
 		for(int i=0; i<rings.Length; i++) {
 			if(rings[i].collider.enabled) {
-				itemProt++;
+				liveRings++;
 				willScore[i] = true;
 				rowState[i] = rings[i];
 				
@@ -174,13 +174,13 @@ public class SwingScript : MonoBehaviour
 					}
 				}
 				// A disabled ring with zero or negative z scale has finished shrinking, freeing
-				// its row; a ring still shrinking sets letupThrust instead.
+				// its row; a ring still shrinking sets ringShrinking instead.
 				if(rings[i].localScale.z <= 0) {
 					if(rowState[i] == rings[i]) {
 						rowState[i] = null;
 					}
 				} else {
-					letupThrust = true;
+					ringShrinking = true;
 				}
 			}
 	
@@ -258,7 +258,7 @@ public class SwingScript : MonoBehaviour
 
 		// No ring is live: up to 5 rerolls to find a free row; if all rerolls hit occupied rows,
 		// nothing spawns this step.
-		if(itemProt==0) {
+		if(liveRings==0) {
 			int attempts =5;
 			int ringTarget= Random.Range(0,3);
 
@@ -275,7 +275,7 @@ public class SwingScript : MonoBehaviour
 				
 				}
 			}
-		} else if (itemProt == 1 && letupThrust) {
+		} else if (liveRings == 1 && ringShrinking) {
 			bool obstacleRolled = false;
 			// Obstacles need score above 15, combo above 3, and a roll under combo percent capped
 			// at 20.
