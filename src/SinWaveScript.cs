@@ -10,7 +10,7 @@ public class SinWaveScript : MonoBehaviour {
 
 	void Start () {
 		// An aspect below 1.5, such as 4:3 (1.33), shifts the label and enlarges its font.
-		if((float)Screen.width/(float)Screen.height<1.5f)
+		if((float)Screen.width/Screen.height<1.5f)
 		{
 			Vector3 pos = transform.localPosition;
 			pos.x+=iPadOffset;

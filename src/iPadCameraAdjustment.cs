@@ -8,7 +8,7 @@ public class iPadCameraAdjustment : MonoBehaviour {
 	void Start () {
 		// Screens narrower than 1.5:1, such as 4:3, move camera and background 5 units back along
 		// z.
-		float camRatio = (float) Screen.width /  (float) Screen.height;
+		float camRatio = (float) Screen.width / Screen.height;
 		if (camRatio < 1.50f) {
 			transform.Translate(0,0,-5);
 			background.Translate(0,0,-5);
