@@ -8,10 +8,10 @@ public class HSVMaterial : MonoBehaviour {
     public float m_value;
     private float m_hue;
     public int material;
-    private Renderer rendererer;
+    private Renderer childRenderer;
     void Start()
     {
-        rendererer = GetComponentInChildren<Renderer>();
+        childRenderer = GetComponentInChildren<Renderer>();
     }
     // Update is called once per frame
     void Update () {
@@ -21,6 +21,6 @@ public class HSVMaterial : MonoBehaviour {
         Color col = HSVColor.HSVToRGB(m_hue, m_saturation, m_value);
         col.a = m_alpha;
         // material must be a valid index into this renderer's materials.
-        rendererer.materials[material].color = col;
+        childRenderer.materials[material].color = col;
     }
 }
